@@ -48,7 +48,7 @@ namespace LANVELIN.Licensing
 				IsActive = LoadFrom(Environment.GetFolderPath(Environment.SpecialFolder.Windows));
 			if (!IsActive)
 			{
-				foreach (string dir in Environment.GetEnvironmentVariable("PATH").Split(';'))
+				foreach (string dir in Environment.GetEnvironmentVariable("PATH").Split(Path.PathSeparator))
 				{
 					IsActive = LoadFrom(dir);
 					if (IsActive)

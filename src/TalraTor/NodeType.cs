@@ -1,0 +1,12 @@
+namespace LANVELIN.Json
+{
+    public enum NodeType
+    {
+        NullNode,
+        BooleanNode,
+        NumberNode,
+        StringNode,
+        ArrayNode,
+        ObjectNode
+    }
+}
