@@ -117,6 +117,7 @@ namespace LANVELIN.Json
         {
             bool dropNulls = (options & JsonOptions.DropNulls) != 0;
             bool escapeSolidus = (options & JsonOptions.EscapeSolidus) != 0;
+            int count = 0;
 
             switch (Type)
             {
@@ -158,7 +159,9 @@ namespace LANVELIN.Json
                     builder.Append('[');
                     for(int i=0; i< _array.Count; i++)
                     {
-                        if(i >0)
+                        if (dropNulls && _array[i].IsNull)
+                            continue;
+                        if(count++ > 0)
                             builder.Append(',');
 
                         _array[i].AddToJson(builder, options);
@@ -167,9 +170,10 @@ namespace LANVELIN.Json
                     break;
                 case NodeType.ObjectNode:
                     builder.Append('{');
-                    int count = 0;
                     foreach(var kv in _map)
                     {
+                        if (dropNulls && kv.Value.IsNull)
+                            continue;
                         if(count++ > 0)
                             builder.Append(',');
                         builder.Append("\"" + kv.Key + "\":");
@@ -184,13 +188,17 @@ namespace LANVELIN.Json
         // add to pretty json (tabsize = # spaces)
         public void AddToPrettyJson(StringBuilder builder, JsonOptions options = JsonOptions.None, int tabSize = 4, int level = 0)
         {
+            bool dropNulls = (options & JsonOptions.DropNulls) != 0;
+            int count = 0;
             switch (Type)
             {
                 case NodeType.ArrayNode:
                     builder.Append("[\r\n");
                     for (int i = 0; i < _array.Count; i++)
                     {
-                        if (i > 0)
+                        if (dropNulls && _array[i].IsNull)
+                            continue;
+                        if (count++ > 0)
                             builder.Append(",\r\n");
 
                         builder.Append(new string(' ', (level + 1) * tabSize));
@@ -208,9 +216,10 @@ namespace LANVELIN.Json
                     }
 
                     builder.Append("{\r\n");
-                    int count = 0;
                     foreach (var kv in sorted)
                     {
+                        if (dropNulls && kv.Value.IsNull)
+                            continue;
                         if (count++ > 0)
                             builder.Append(",\r\n");
                         builder.Append(new string(' ', (level + 1) * tabSize) + "\"" + kv.Key + "\": ");

@@ -102,7 +102,7 @@ namespace LANVELIN.Json
             }
             else if (ch == '}')
             {
-                if (parsingPair)
+                if (parsingPair && !parsingKey)
                     AddNode(Node.NewNull()); // when in an object value position and we hit a closing brace its ok to consider it null
                 PreviousNode();
                 currState = CommaState;
