@@ -176,7 +176,8 @@ namespace LANVELIN.Json
                             continue;
                         if(count++ > 0)
                             builder.Append(',');
-                        builder.Append("\"" + kv.Key + "\":");
+                        NewString(kv.Key).AddToJson(builder, options);
+                        builder.Append(':');
                         kv.Value.AddToJson(builder, options);
                     }
                     builder.Append('}');
@@ -222,7 +223,9 @@ namespace LANVELIN.Json
                             continue;
                         if (count++ > 0)
                             builder.Append(",\r\n");
-                        builder.Append(new string(' ', (level + 1) * tabSize) + "\"" + kv.Key + "\": ");
+                        builder.Append(new string(' ', (level + 1) * tabSize));
+                        NewString(kv.Key).AddToJson(builder, options);
+                        builder.Append(": ");
                         kv.Value.AddToPrettyJson(builder, options, tabSize, level + 1);
                     }
                     builder.Append("\r\n" + new string(' ', level * tabSize) + "}");
@@ -383,13 +386,19 @@ namespace LANVELIN.Json
         // copies all contents of other node into this notes
         public void CopyOf(Node other)
         {
+            if (other == this)
+                return;
             Clear();
             Type = other.Type;
             _bool = other._bool;
             _num = other._num;
             _string = other._string;
-            _array = other._array;
-            _map = other._map;
+            _array = other._array == null ? null : new Array<Node>(() => new Node());
+            _map = other._map == null ? null : new Map<Node>(ignoreCase: false, defaultFactory: () => new Node());
+            foreach (Node child in other._array ?? new List<Node>())
+                AddObject().CopyOf(child);
+            foreach (string key in other.GetMembers())
+                SetObject(key).CopyOf(other._map[key]);
         }
 
         // gets the child node in this node based on the path relative to this node
@@ -637,7 +646,7 @@ namespace LANVELIN.Json
             {
                 if (numPattern.IsMatch(newValue))
                 {
-                    if (decimal.TryParse(newValue, out decimal x))
+                    if (decimal.TryParse(newValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal x))
                         return Node.NewNumber(x);
                 }
                 else
@@ -669,7 +678,7 @@ namespace LANVELIN.Json
                         {
                             if (type.Length <= 2 || (type[2] != 'l' && type[2] != 'L'))
                             {
-                                if (decimal.TryParse(newValue, out decimal value))
+                                if (decimal.TryParse(newValue, NumberStyles.Number, CultureInfo.InvariantCulture, out decimal value))
                                     return NewNumber(value);
                             }
                         }

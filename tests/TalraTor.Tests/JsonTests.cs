@@ -47,6 +47,10 @@ namespace TalraTor.Tests
 
             Assert.Equal("\"q\\\"b\\\\\\t\\u0001/\"", s.ToString());
             Assert.Equal("\"q\\\"b\\\\\\t\\u0001\\/\"", s.ToJson(JsonOptions.EscapeSolidus));
+
+            Node o = Node.NewObject().SetNumber("k\"\\\n", 1);
+            Assert.Equal("{\"k\\\"\\\\\\n\":1}", o.ToString());
+            Assert.Equal("{\r\n \"k\\\"\\\\\\n\": 1\r\n}", o.ToJson(JsonOptions.Pretty, 1));
         }
 
         [Fact]

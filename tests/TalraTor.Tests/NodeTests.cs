@@ -1,4 +1,5 @@
 using LANVELIN.Json;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -35,12 +36,22 @@ namespace TalraTor.Tests
         [Fact]
         public void NewValueReadsTheTextAsTheType()
         {
-            Assert.True(Node.NewValue("Bool", "1").BoolValue);
-            Assert.Equal(2.5M, Node.NewValue("Number", "2.5").NumberValue);
-            Assert.Equal("7", Node.NewValue("String", "7").StringValue);
-            Assert.Equal(-3M, Node.NewValue("Null", "-3").NumberValue);
-            Assert.Equal("abc", Node.NewAutoValue("abc").StringValue);
-            Assert.True(Node.NewAutoValue("").IsNull);
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.True(Node.NewValue("Bool", "1").BoolValue);
+                Assert.Equal(2.5M, Node.NewValue("Number", "2.5").NumberValue);
+                Assert.Equal("7", Node.NewValue("String", "7").StringValue);
+                Assert.Equal(-3M, Node.NewValue("Null", "-3").NumberValue);
+                Assert.Equal("abc", Node.NewAutoValue("abc").StringValue);
+                Assert.Equal(1.5M, Node.NewAutoValue("1.5").NumberValue);
+                Assert.True(Node.NewAutoValue("").IsNull);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         [Fact]
@@ -111,6 +122,13 @@ namespace TalraTor.Tests
             Node copy = Node.NewNull();
             copy.CopyOf(root["b"]);
             Assert.Equal("{\"d\":2}", copy.ToString());
+            copy.CopyOf(root);
+            copy.CopyOf(root);
+            copy.CopyOf(copy);
+            copy["a"].AddNumber(9);
+            Assert.Equal("{\"a\":[1,9],\"b\":{\"d\":2}}", copy.ToString());
+            Assert.Equal("{\"a\":[1],\"b\":{\"d\":2}}", root.ToString());
+            Assert.Same(copy, copy["b"].Return());
 
             Assert.Same(root, a.Return());
             a.DetachFromParent();
