@@ -1,6 +1,5 @@
 using System;
 using System.Globalization;
-using System.Linq.Expressions;
 using System.Text;
 
 namespace LANVELIN.Json
