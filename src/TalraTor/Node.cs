@@ -410,21 +410,21 @@ namespace LANVELIN.Json
         public Node Find(string path, bool zeroBasedIndexing = true)
         {
             Node node = this;
-            char[] separate = path.ToCharArray();
-            int len = separate.Length;
+            char[] chars = path.ToCharArray();
+            int len = chars.Length;
             StringBuilder builder = new StringBuilder();
             for (int i = 0; i < len && node != null; i++)
             {
-                switch (separate[i])
+                switch (chars[i])
                 {
                     case '.':
                     case '<':
                     case '>':
                     case '[':
                     case ']':
-                        if (i + 1 < len && separate[i + 1] == separate[i])  // un-escape
+                        if (i + 1 < len && chars[i + 1] == chars[i])  // un-escape
                         {
-                            builder.Append(separate[i]);
+                            builder.Append(chars[i]);
                             i++;
                         }
                         else
@@ -436,7 +436,7 @@ namespace LANVELIN.Json
                         }
                         break;
                     default:
-                        builder.Append(separate[i]);
+                        builder.Append(chars[i]);
                         break;
                 }
             }
