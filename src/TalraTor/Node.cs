@@ -393,8 +393,8 @@ namespace LANVELIN.Json
             _bool = other._bool;
             _num = other._num;
             _string = other._string;
-            _array = other._array == null ? null : new Array<Node>(() => new Node());
-            _map = other._map == null ? null : new Map<Node>(ignoreCase: false, defaultFactory: () => new Node());
+            _array = other._array == null ? null : NewArray()._array;
+            _map = other._map == null ? null : NewObject()._map;
             foreach (Node child in other._array ?? new List<Node>())
                 AddObject().CopyOf(child);
             foreach (string key in other.GetMembers())
